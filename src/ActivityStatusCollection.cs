@@ -1,0 +1,10 @@
+/// <summary>
+/// Activity status collection.
+/// Хранится какую операцию выполняет кран
+/// </summary>
+public enum ActivityStatusCollection
+{
+	Idle,
+	Move,
+	Push
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Best score difficulty collection.
+/// Хранится какая сложность
+/// </summary>
+public enum BestScoreDifficulity
+{
+	EASY,
+	NORMAL,
+	HARD
+}

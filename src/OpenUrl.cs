@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class OpenUrl : MonoBehaviour 
+{
+    public string andoidURL;
+    public string iosURL;
+
+    private void OnClick()
+    {
+        Application.OpenURL(andoidURL);
+    }
+}
