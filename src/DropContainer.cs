@@ -45,6 +45,7 @@ public class DropContainer : MonoBehaviour
 	{
 		gs = Main.Instance;
 		dropSound = gs.dropSound;
+		sprite = GetComponent<UI2DSprite>();
 	}
 
 	void Update ()

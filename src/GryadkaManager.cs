@@ -41,7 +41,14 @@ public class GryadkaManager
 	
 	public void UnlockNextGryadka()
 	{
-
+		for(int i=0; i!=GryadkaList.Count; i++)
+		{
+			if(!GetGryadkaByIndex(i).isAvailable)
+			{
+				UnlockGryadka(i);
+				break;
+			}
+		}
 		SaveGryadkaList();
 	}
 	

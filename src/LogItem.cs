@@ -107,6 +107,7 @@ public class LogItem : MonoBehaviour
         {
             quantity--;
             SaveQuantity();
+            UpdateQuantityLabel();
             main.IncreaseScore(score);
         }
     }
