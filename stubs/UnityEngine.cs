@@ -104,7 +104,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -146,17 +145,16 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
+		public float r, g, b;
 		public static Color white => new Color(1, 1, 1);
 		public static Color green => new Color(0, 1, 0);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 
-		public Color(float r, float g, float b, float a = 1)
+		public Color(float r, float g, float b)
 		{
 			this.r = r;
 			this.g = g;
 			this.b = b;
-			this.a = a;
 		}
 	}
 
