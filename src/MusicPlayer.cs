@@ -30,6 +30,7 @@ public class MusicPlayer : MonoBehaviour
             else
             {
                 Instance = this;
+                DontDestroyOnLoad(gameObject);
             }
         }
         else

@@ -7,6 +7,6 @@ public class OpenUrl : MonoBehaviour
 
     private void OnClick()
     {
-        Application.OpenURL(andoidURL);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? iosURL : andoidURL);
     }
 }

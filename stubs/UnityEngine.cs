@@ -22,11 +22,13 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Instantiate((GameObject)original, position);
 		public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
+		public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 	}
 
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
+		internal bool kept;
 		public Transform transform;
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -235,9 +237,16 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName;
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static void LoadLevel(string name) => Engine.Load(name);
 		public static void Quit() => Engine.quitRequested = true;
 		public static void OpenURL(string url) => Console.WriteLine("Open URL: " + url);
+	}
+
+	public enum RuntimePlatform
+	{
+		Android,
+		IPhonePlayer
 	}
 
 	public static class Screen
@@ -289,13 +298,15 @@ namespace UnityEngine
 				Debug.LogError("Level '" + name + "' is not in the build");
 				return;
 			}
-			objects.ToList().ForEach(Destroy);
+			// What DontDestroyOnLoad kept stays, with its children, and isn't woken again.
+			objects.Where(go => !objects.Any(k => k.kept && go.IsUnder(k))).ToList().ForEach(Destroy);
+			int kept = objects.Count;
 			quitRequested = false;
 			Application.loadedLevelName = name;
 			loading = true;
 			levels[name]();
 			loading = false;
-			objects.Where(go => go.activeInHierarchy).ToList().ForEach(WakeOne);
+			objects.Skip(kept).Where(go => go.activeInHierarchy).ToList().ForEach(WakeOne);
 		}
 
 		// Awake once, then OnEnable, for each object under root that is now active in the hierarchy.

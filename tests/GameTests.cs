@@ -201,9 +201,11 @@ public class GameTests
 		Assert.True(Get("GameMenu").activeSelf);
 		Assert.False(Get("MenuButton").activeSelf);
 		Assert.Equal(100, main.score);
+		Assert.Equal(0.3f, AudioListener.volume);
 		Output("send Menu CloseGameMenu");
 		Assert.False(Get("GameMenu").activeSelf);
 		Assert.True(Get("MenuButton").activeSelf);
+		Assert.Equal(1, AudioListener.volume);
 		Assert.InRange(main.score, 99.8, 99.95);
 		Output("send Menu Win");
 		Assert.True(Get("WinMenu").activeSelf);
@@ -242,6 +244,23 @@ public class GameTests
 		Assert.False(source.isPlaying);
 		Output("send Music StartPlay");
 		Assert.True(source.isPlaying);
+
+		// A player kept over scenes goes on playing, and the next scene's copy of it leaves.
+		Engine.Register("sc_menu", () =>
+		{
+			GameObject music = new GameObject("Music");
+			music.AddComponent<AudioSource>().clip = source.clip;
+			MusicPlayer player = music.AddComponent<MusicPlayer>();
+			player.playlist = new[] { source.clip };
+			player.dontDestroy = true;
+		});
+		Application.LoadLevel("sc_menu");
+		GameObject kept = Get("Music");
+		Application.LoadLevel("sc_menu");
+		GameObject[] players = Engine.objects.Where(go => go.name == "Music").ToArray();
+		Array.ForEach(players, UnityEngine.Object.Destroy);
+		Assert.Same(kept, Assert.Single(players));
+		Assert.True(kept.GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]
@@ -264,6 +283,11 @@ public class GameTests
 	{
 		NewGame();
 		Assert.Contains("Open URL: " + GameScene.StoreUrl, Output("click RateButton"));
+		Get("RateButton").GetComponent<OpenUrl>().iosURL = "itms-apps://fireplace";
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		string output = Output("click RateButton");
+		Application.platform = RuntimePlatform.Android;
+		Assert.Contains("Open URL: itms-apps://fireplace", output);
 	}
 
 	[Fact]
