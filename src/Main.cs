@@ -74,7 +74,7 @@ public class Main : MonoBehaviour
             {
                 score = 0;
             }
-            ui.UpdateCashLabel((int)score);
+            ui.UpdateCashLabel(score);
         }
     }
 

@@ -34,7 +34,7 @@ public class Menu : MonoBehaviour
     {
         Instance = this;
         audioVol= PlayerPrefs.GetInt("AudioMute", 1);
-        AudioListener.volume = (float)audioVol;
+        AudioListener.volume = audioVol;
 		if(audioVol == 0)
 		{
 			audioMuted = true;
@@ -52,7 +52,7 @@ public class Menu : MonoBehaviour
         {
             state = MenuState.MainMenu;
         }
-        Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
     private void Start ()
     {

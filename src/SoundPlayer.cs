@@ -56,7 +56,7 @@ public class SoundPlayer : MonoBehaviour
 	public void PlaySound(AudioClip clip)
 	{
 		
-		if((bool)clip)
+		if(clip)
 		{
 			if(sounds.ContainsKey(clip.name))
 			{
@@ -79,7 +79,7 @@ public class SoundPlayer : MonoBehaviour
     public void PlayLoopSound(AudioClip clip)
     {
 
-        if ((bool)clip)
+        if (clip)
         {
             if (sounds.ContainsKey(clip.name))
             {
