@@ -60,8 +60,7 @@ public static class Helper
 		}
 		else
 		{
-			SortedList list = GenNewList();
-			return list;
+			return GenNewList();
 		}
 		
 	}
@@ -105,11 +104,9 @@ public static class Helper
 	static private SortedList GenNewList()
 	{
 		SortedList gryadkaList = new SortedList();
-		Gryadka gja;
 		for(int i=0; i<10; i++)
 		{
-			gja = new Gryadka();
-			gryadkaList.Add(i.ToString(), gja);
+			gryadkaList.Add(i.ToString(), new Gryadka());
 		}
 		return gryadkaList;
 	}
