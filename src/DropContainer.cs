@@ -38,13 +38,13 @@ public class DropContainer : MonoBehaviour
 	public bool disableObjectAfterAction;
 	private UI2DSprite sprite;
 	private bool showMenu;
-	private Main gs;
-	private float winTImer=2f;
+	private Main main;
+	private float winTimer=2f;
 	
 	void Start () 
 	{
-		gs = Main.Instance;
-		dropSound = gs.dropSound;
+		main = Main.Instance;
+		dropSound = main.dropSound;
 		sprite = GetComponent<UI2DSprite>();
 	}
 
