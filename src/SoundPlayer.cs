@@ -30,10 +30,9 @@ public class SoundPlayer : MonoBehaviour
 
 	private void GetAllSounds()
 	{
-		UnityEngine.Object[] obj = Resources.LoadAll("Sounds");
-		if (obj.Length > 0) {
-			foreach (UnityEngine.Object o in obj) {
-				AudioClip clip = (AudioClip)o;
+		UnityEngine.Object[] loadedSounds = Resources.LoadAll("Sounds");
+		if (loadedSounds.Length > 0) {
+			foreach (AudioClip clip in loadedSounds) {
 				sounds.Add (clip.name, clip);
 
 			}
